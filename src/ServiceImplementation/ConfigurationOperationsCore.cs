@@ -4,7 +4,6 @@ using BMS.ServiceContracts;
 using BMS.FaultContracts;
 using System.Collections.Generic;
 using MinoTia.Tracing;
-using Common;
 using BMS.DataContracts;
 
 using System.Linq;
@@ -14,7 +13,6 @@ using BMS.MT;
 using System.Data.Common;
 using BMS.ServiceImplementation.Utils;
 using ePractice.MiddleTier;
-using ePractice.Common;
 
 
 namespace BMS.ServiceImplementation

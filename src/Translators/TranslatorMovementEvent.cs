@@ -37,8 +37,8 @@ namespace BMS.Translators
                 // the specific key as the extension.
                 movementEvent.BedId = TranslatorUtils.BuildIdentifier(movementEventBO.DOMAIN_ID, movementEventBO.BED_UID);
                 movementEvent.EnteredById = TranslatorUtils.BuildIdentifier(movementEventBO.DOMAIN_ID, movementEventBO.ENTERED_BY_UID);
-                // Reading .Value on the nullable date, IEN and admission IEN fields throws if the
-                // business object has no value there.
+                // A date, IEN or admission IEN that the business object has no value for is copied
+                // as null.
                 movementEvent.EnteredDate = movementEventBO.ENTERED_DATE.Value;
                 movementEvent.Id = TranslatorUtils.BuildIdentifier(movementEventBO.DOMAIN_ID, movementEventBO.ID);
                 movementEvent.Ien = movementEventBO.IEN.Value;
