@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.ServiceModel.Dispatcher;
 using BMS.DataContracts;
 using BMS.FaultContracts;
 using BMS.ServiceContracts;
+using BMS.ServiceImplementation.Utils;
 using ePractice.MiddleTier;
 using Xunit;
 
@@ -34,6 +37,7 @@ namespace BMS.Tests
 
                 Assert.Equal(new[] { "Rows=10" }, ConfigurationOperationsTests.Settings(profile, "Grid"));
                 Assert.Equal("domainId", fault.Detail.ParameterName);
+                Assert.All(host.ChannelDispatchers.Cast<ChannelDispatcher>(), dispatcher => Assert.Single(dispatcher.ErrorHandlers.OfType<ErrorHandlerAttribute>()));
                 factory.Close();
             }
             File.Delete(DataStore.FileName);
