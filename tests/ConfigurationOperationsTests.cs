@@ -149,7 +149,7 @@ namespace BMS.Tests
             service.SetUserProfile(Config(ConfigType.User, "ann", "Grid", "Rows", "30"));
             service.SetUserProfile(Config(ConfigType.UserDefault, null, "Grid", "Rows", "7"));
             string restarted = DataStore.FileName + ".copy";
-            File.Copy(DataStore.FileName, restarted);
+            File.Move(DataStore.FileName, restarted);
             DataStore.FileName = restarted;
 
             Assert.Equal(new[] { "Rows=30" }, Settings(service.GetUserProfile("ann", Domain), "Grid"));
