@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using BMS.DataContracts;
 using BMS.MT;
 using BMS.Translators;
@@ -33,9 +32,8 @@ namespace BMS.Tests
             original.CopyTo(movementEvent);
             movementEvent.CopyTo(copy);
 
-            Assert.Equal(original.ADMISSION_ID.Value.ToString(), movementEvent.AdmissionId.extension);
             Assert.Equal("domain1", movementEvent.WardId.root);
-            foreach (var property in typeof(MovementEvnBO).GetProperties().Where(property => property.Name != "ADMISSION_ID"))
+            foreach (var property in typeof(MovementEvnBO).GetProperties())
             {
                 Assert.Equal(((dynamic)property.GetValue(original)).Value, ((dynamic)property.GetValue(copy)).Value);
             }

@@ -77,8 +77,8 @@ namespace BMS.Translators
             try
             {
         
-                // For bed, old bed, old ward and ward, a null identifier clears the stored value,
-                // so a missing id means "none" rather than "leave unchanged".
+                // For bed, old bed, old ward, ward and admission, a null identifier clears the stored
+                // value, so a missing id means "none" rather than "leave unchanged".
                 if (movementEvent.BedId != null)
                 {
                     // Guid.Parse throws on an extension that is not a valid GUID, and no partial
@@ -150,6 +150,14 @@ namespace BMS.Translators
                 else
                 {
                     movementEventBO.WARD_UID.Value = null;
+                }
+                if (movementEvent.AdmissionId != null)
+                {
+                    movementEventBO.ADMISSION_ID.Value = new Guid?(Guid.Parse(movementEvent.AdmissionId.extension));
+                }
+                else
+                {
+                    movementEventBO.ADMISSION_ID.Value = null;
                 }
                 movementEventBO.ADMISSION_IEN.Value = movementEvent.AdmissionIen;
             }
