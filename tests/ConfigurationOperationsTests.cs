@@ -117,8 +117,12 @@ namespace BMS.Tests
         {
             service.SetApplicationConfiguration(Config(ConfigType.AppDefault, null, new Dictionary<string, string[]> { { "Read.Ward", new[] { "Size", "10" } }, { "Read.Bed", new[] { "Kind", "plain" } } }), string.Empty, string.Empty);
             service.SetApplicationConfiguration(Config(ConfigType.AppUser, null, "Read.Ward", "Size", "12"), string.Empty, string.Empty);
+            Configuration otherDomain = Config(ConfigType.AppUser, null, "Read.Ward", "Size", "20");
+            otherDomain.Domain = "domain2";
+            service.SetApplicationConfiguration(otherDomain, string.Empty, string.Empty);
 
             Assert.Equal(new[] { "Size=12" }, Settings(service.GetApplicationConfiguration(Domain, "Read.Ward", string.Empty), "Read.Ward"));
+            Assert.Equal(new[] { "Size=20" }, Settings(service.GetApplicationConfiguration("domain2", "Read.Ward", string.Empty), "Read.Ward"));
             Assert.Equal(new[] { "Kind=plain" }, Settings(service.GetApplicationConfiguration(Domain, "Read.Bed", string.Empty), "Read.Bed"));
         }
 
@@ -134,12 +138,13 @@ namespace BMS.Tests
         [Fact]
         public void GetApplicationConfigurationForHomePage_ReadsEachKeysSection()
         {
-            service.SetApplicationConfiguration(Config(ConfigType.AppDefault, null, new Dictionary<string, string[]> { { "IsEvacuationHome", new[] { "On", "false" } }, { "HomeTiles", new[] { "Count", "4" } } }), string.Empty, string.Empty);
+            service.SetApplicationConfiguration(Config(ConfigType.AppDefault, null, new Dictionary<string, string[]> { { "IsEvacuationHome", new[] { "On", "false" } }, { "HomeTiles", new[] { "Count", "4" } }, { "IsEvacuation", new[] { "On", "true" } } }), string.Empty, string.Empty);
 
             Dictionary<string, Configuration> sections = service.GetApplicationConfigurationForHomePage(Domain, new List<string> { "IsEvacuationHome", "HomeTiles" });
 
             Assert.Equal(new[] { "On=false" }, Settings(sections["IsEvacuationHome"], "IsEvacuationHome"));
             Assert.Equal(new[] { "Count=4" }, Settings(sections["HomeTiles"], "HomeTiles"));
+            Assert.Equal(new[] { "On=true" }, Settings(service.GetApplicationConfiguration(Domain, "IsEvacuation", string.Empty), "IsEvacuation"));
         }
 
         [Fact]
@@ -163,6 +168,7 @@ namespace BMS.Tests
             Assert.Equal(new[] { "Size=10" }, Settings(service.GetApplicationConfiguration(Domain, "Set.Ward", string.Empty), "Set.Ward"));
 
             service.SetApplicationConfiguration(Config(ConfigType.AppUser, null, "Set.Ward", "Size", "14"), "Set.Ward", string.Empty);
+            service.SetApplicationConfiguration(Config(ConfigType.AppDefault, null, "Set.Ward", "Size", "3"), "Set.Ward", string.Empty);
             Assert.Equal(new[] { "Size=14" }, Settings(service.GetApplicationConfiguration(Domain, "Set.Ward", string.Empty), "Set.Ward"));
         }
 

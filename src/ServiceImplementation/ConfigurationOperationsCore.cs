@@ -29,7 +29,7 @@ namespace BMS.ServiceImplementation
         static readonly System.Threading.ReaderWriterLockSlim cacheLock = new System.Threading.ReaderWriterLockSlim(); 
 
         /// <summary>
-        /// The cache for storing the application configuration.
+        /// The cache for storing the application configuration, keyed by domain and parent section.
         /// </summary>
         static Dictionary<string, Dictionary<string, Configuration>> _applicationConfigurationCache = new Dictionary<string, Dictionary<string, Configuration>>(StringComparer.InvariantCultureIgnoreCase);
 
@@ -118,16 +118,21 @@ namespace BMS.ServiceImplementation
         /// <summary>
         /// Retrieve the cached application configuration.
         /// </summary>
-        static Configuration GetCachedConfiguration(string parentSection, string childSection)
+        static Configuration GetCachedConfiguration(string domainId, string parentSection, string childSection)
         {
             Configuration appConfig = null;
 
             if (!string.IsNullOrEmpty(parentSection))
             {
-                if (_applicationConfigurationCache.ContainsKey(parentSection) && cacheLock.TryEnterReadLock(0))
+                parentSection = domainId + "|" + parentSection;
+                if (cacheLock.TryEnterReadLock(0))
                 {
                     try
                     {
+                        if (!_applicationConfigurationCache.ContainsKey(parentSection))
+                        {
+                            return appConfig;
+                        }
                         if (!string.IsNullOrEmpty(childSection))
                         {
                             if (_applicationConfigurationCache[parentSection].ContainsKey(childSection))
@@ -379,7 +384,7 @@ namespace BMS.ServiceImplementation
                         });
                 }
 
-                Configuration configuration = GetCachedConfiguration(parentSection,childSection);
+                Configuration configuration = GetCachedConfiguration(domainId, parentSection, string.IsNullOrEmpty(childSection) ? parentSection : childSection);
                 if (configuration == null)
                 {
                     configuration = new Configuration();
@@ -744,7 +749,7 @@ namespace BMS.ServiceImplementation
                         config.UserName = configuration.UserName;
                         config.SectionList = new Dictionary<string, List<Element>>();
                         config.SectionList.Add(kvp.Key, kvp.Value);
-                        Cache(parentSection, kvp.Key, config);
+                        Cache(configuration.Domain + "|" + parentSection, kvp.Key, config);
                     }
                 }
             }
@@ -767,7 +772,7 @@ namespace BMS.ServiceImplementation
      
                 if (!string.IsNullOrEmpty(parentSection) || !string.IsNullOrEmpty(childSection))
                 {
-                    RemoveCache(parentSection, childSection);
+                    RemoveCache(configuration.Domain + "|" + parentSection, childSection);
                 }
                 
                 MasterConfigBO configurations = GetConfigurationBOs(configuration.ConfigType, configuration.UserName, configuration.Domain, string.IsNullOrEmpty(childSection) ? parentSection:childSection );
@@ -843,7 +848,7 @@ namespace BMS.ServiceImplementation
                 }
 
                 configurations.Save();
-                if (!string.IsNullOrEmpty(parentSection) || !string.IsNullOrEmpty(childSection))
+                if (configuration.ConfigType == ConfigType.AppUser && (!string.IsNullOrEmpty(parentSection) || !string.IsNullOrEmpty(childSection)))
                 {
                     Cache(parentSection, configuration);
                 }
