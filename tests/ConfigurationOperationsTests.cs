@@ -170,6 +170,9 @@ namespace BMS.Tests
             service.SetApplicationConfiguration(Config(ConfigType.AppUser, null, "Set.Ward", "Size", "14"), "Set.Ward", string.Empty);
             service.SetApplicationConfiguration(Config(ConfigType.AppDefault, null, "Set.Ward", "Size", "3"), "Set.Ward", string.Empty);
             Assert.Equal(new[] { "Size=14" }, Settings(service.GetApplicationConfiguration(Domain, "Set.Ward", string.Empty), "Set.Ward"));
+
+            service.SetApplicationConfiguration(Config(ConfigType.AppUser, null, "Set.Ward", "Size", "16"), string.Empty, string.Empty);
+            Assert.Equal(new[] { "Size=16" }, Settings(service.GetApplicationConfiguration(Domain, "Set.Ward", string.Empty), "Set.Ward"));
         }
 
         [Fact]

@@ -774,6 +774,10 @@ namespace BMS.ServiceImplementation
                 {
                     RemoveCache(configuration.Domain + "|" + parentSection, childSection);
                 }
+                else
+                {
+                    FlushCache();
+                }
                 
                 MasterConfigBO configurations = GetConfigurationBOs(configuration.ConfigType, configuration.UserName, configuration.Domain, string.IsNullOrEmpty(childSection) ? parentSection:childSection );
                 ConfigBO configuationValue = null;
