@@ -33,6 +33,14 @@ namespace BMS.ServiceImplementation
         /// </summary>
         static Dictionary<string, Dictionary<string, Configuration>> _applicationConfigurationCache = new Dictionary<string, Dictionary<string, Configuration>>(StringComparer.InvariantCultureIgnoreCase);
 
+        /// <summary>
+        /// The cache key of a parent section of a domain.
+        /// </summary>
+        static string CacheKey(string domainId, string parentSection)
+        {
+            return domainId + "|" + parentSection;
+        }
+
        /// <summary>
         /// Clear the application configuration cache.
         /// </summary>
@@ -124,7 +132,7 @@ namespace BMS.ServiceImplementation
 
             if (!string.IsNullOrEmpty(parentSection))
             {
-                parentSection = domainId + "|" + parentSection;
+                parentSection = CacheKey(domainId, parentSection);
                 if (cacheLock.TryEnterReadLock(0))
                 {
                     try
@@ -749,7 +757,7 @@ namespace BMS.ServiceImplementation
                         config.UserName = configuration.UserName;
                         config.SectionList = new Dictionary<string, List<Element>>();
                         config.SectionList.Add(kvp.Key, kvp.Value);
-                        Cache(configuration.Domain + "|" + parentSection, kvp.Key, config);
+                        Cache(CacheKey(configuration.Domain, parentSection), kvp.Key, config);
                     }
                 }
             }
@@ -772,7 +780,7 @@ namespace BMS.ServiceImplementation
      
                 if (!string.IsNullOrEmpty(parentSection) || !string.IsNullOrEmpty(childSection))
                 {
-                    RemoveCache(configuration.Domain + "|" + parentSection, childSection);
+                    RemoveCache(CacheKey(configuration.Domain, parentSection), childSection);
                 }
                 else
                 {
