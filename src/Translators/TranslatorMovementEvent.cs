@@ -83,7 +83,7 @@ namespace BMS.Translators
                 {
                     // Guid.Parse throws on an extension that is not a valid GUID, and no partial
                     // copy is rolled back.
-                    movementEventBO.BED_UID.Value = new Guid?(Guid.Parse(movementEvent.BedId.extension));
+                    movementEventBO.BED_UID.Value = Guid.Parse(movementEvent.BedId.extension);
                 }
                 else
                 {
@@ -93,7 +93,7 @@ namespace BMS.Translators
                 // null, unlike the bed and ward fields.
                 if (movementEvent.EnteredById != null)
                 {
-                    movementEventBO.ENTERED_BY_UID.Value = new Guid?(Guid.Parse(movementEvent.EnteredById.extension));
+                    movementEventBO.ENTERED_BY_UID.Value = Guid.Parse(movementEvent.EnteredById.extension);
                 }
                 movementEventBO.ENTERED_DATE.Value = movementEvent.EnteredDate;
                 if (movementEvent.Id != null)
@@ -106,7 +106,7 @@ namespace BMS.Translators
                     int? id = TranslatorUtils.ParseAsInt(movementEvent.Id.extension);
                     if (id.HasValue)
                     {
-                        movementEventBO.ID.Value = new Nullable<int>(id.Value);
+                        movementEventBO.ID.Value = id;
                     }
                 }
                 movementEventBO.IEN.Value = movementEvent.Ien;
@@ -121,7 +121,7 @@ namespace BMS.Translators
                 }
                 if (movementEvent.OldBedId != null)
                 {
-                    movementEventBO.OLD_BED_UID.Value = new Guid?(Guid.Parse(movementEvent.OldBedId.extension));
+                    movementEventBO.OLD_BED_UID.Value = Guid.Parse(movementEvent.OldBedId.extension);
                 }
                 else
                 {
@@ -129,7 +129,7 @@ namespace BMS.Translators
                 }
                 if (movementEvent.OldWardId != null)
                 {
-                    movementEventBO.OLD_WARD_UID.Value = new Guid?(Guid.Parse(movementEvent.OldWardId.extension));
+                    movementEventBO.OLD_WARD_UID.Value = Guid.Parse(movementEvent.OldWardId.extension);
                 }
                 else
                 {
@@ -145,7 +145,7 @@ namespace BMS.Translators
                 }
                 if (movementEvent.WardId != null)
                 {
-                    movementEventBO.WARD_UID.Value = new Guid?(Guid.Parse(movementEvent.WardId.extension));
+                    movementEventBO.WARD_UID.Value = Guid.Parse(movementEvent.WardId.extension);
                 }
                 else
                 {
@@ -153,7 +153,7 @@ namespace BMS.Translators
                 }
                 if (movementEvent.AdmissionId != null)
                 {
-                    movementEventBO.ADMISSION_ID.Value = new Guid?(Guid.Parse(movementEvent.AdmissionId.extension));
+                    movementEventBO.ADMISSION_ID.Value = Guid.Parse(movementEvent.AdmissionId.extension);
                 }
                 else
                 {
