@@ -888,8 +888,7 @@ namespace BMS.ServiceImplementation
                 {
                     parGetConfig.SECTION.Value = section;
                 }
-                MasterConfigBO bO = (MasterConfigBO)emGetConfig.GetEntity(parGetConfig);
-                return bO;
+                return (MasterConfigBO)emGetConfig.GetEntity(parGetConfig);
             }
             finally
             {
