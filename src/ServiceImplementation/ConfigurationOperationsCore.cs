@@ -392,7 +392,8 @@ namespace BMS.ServiceImplementation
                         });
                 }
 
-                Configuration configuration = GetCachedConfiguration(domainId, parentSection, string.IsNullOrEmpty(childSection) ? parentSection : childSection);
+                string section = string.IsNullOrEmpty(childSection) ? parentSection : childSection;
+                Configuration configuration = GetCachedConfiguration(domainId, parentSection, section);
                 if (configuration == null)
                 {
                     configuration = new Configuration();
@@ -402,10 +403,10 @@ namespace BMS.ServiceImplementation
                     return configuration;
                 }
 
-                MasterConfigBO configuations = GetConfigurationBOs(ConfigType.AppUser, string.Empty, domainId, string.IsNullOrEmpty(childSection) ? parentSection : childSection );
+                MasterConfigBO configuations = GetConfigurationBOs(ConfigType.AppUser, string.Empty, domainId, section);
                 if (configuations == null || configuations.ConfigList.Count == 0)
                 {
-                    configuations = GetConfigurationBOs(ConfigType.AppDefault, string.Empty, domainId, string.IsNullOrEmpty(childSection) ? parentSection : childSection);
+                    configuations = GetConfigurationBOs(ConfigType.AppDefault, string.Empty, domainId, section);
                     if (configuations != null && configuations.ConfigList.Count > 0)
                     {
                         Translators.TranslatorConfiguration.CopyTo(configuations, configuration);
